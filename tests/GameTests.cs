@@ -21,6 +21,16 @@ public class GameTests {
 		return screen;
 	}
 
+	/// <summary>
+	/// Opens the menu with these bests and this sound setting stored.
+	/// </summary>
+	static string OpenWith(int highscore, int star, int audio) {
+		PlayerPrefs.SetInt("highscore", highscore);
+		PlayerPrefs.SetInt("star", star);
+		PlayerPrefs.SetInt("audio", audio);
+		return Game.Start();
+	}
+
 	static T Find<T>() where T : Object { return Object.FindObjectsOfType<T>()[0]; }
 
 	/// <summary>
@@ -32,11 +42,7 @@ public class GameTests {
 
 	[Fact]
 	public void MenuOpensWithTheStoredBestsAndSound() {
-		Open();
-		PlayerPrefs.SetInt("highscore", 12);
-		PlayerPrefs.SetInt("star", 4);
-		PlayerPrefs.SetInt("audio", 0);
-		string screen = Game.Start();
+		string screen = OpenWith(12, 4, 0);
 		foreach (string shown in new[] { "High Score : 12\n", "Stars Collected : 4\n", "shown: play\n", "sound toggle: off", "menuMusic: muted" }) Assert.Contains(shown, screen);
 	}
 
@@ -63,11 +69,7 @@ public class GameTests {
 
 	[Fact]
 	public void ResetDeletesBothBestsAndKeepsTheAudio() {
-		Open();
-		PlayerPrefs.SetInt("highscore", 9);
-		PlayerPrefs.SetInt("star", 5);
-		PlayerPrefs.SetInt("audio", 0);
-		Game.Start();
+		OpenWith(9, 5, 0);
 		string screen = Game.Do("click Reset");
 		Assert.Contains("High Score : 0\n", screen);
 		Assert.Contains("Stars Collected : 0\n", screen);
