@@ -165,11 +165,18 @@ namespace UnityEngine {
 			}
 			doomed.Clear();
 			foreach (GameObject g in objects.FindAll(g => Gone(g.transform))) {
-				g.destroyed = true;
-				g.components.ForEach(c => c.destroyed = true);
+				End(g);
 				objects.Remove(g);
 			}
 			Input.EndFrame();
+		}
+
+		/// <summary>
+		/// The object and its components are gone: their coroutines and invokes stop.
+		/// </summary>
+		internal static void End(GameObject g) {
+			g.destroyed = true;
+			g.components.ForEach(c => c.destroyed = true);
 		}
 
 		static bool Gone(Transform t) { return t.gameObject.destroyed || t.parent != null && Gone(t.parent); }
@@ -217,10 +224,7 @@ namespace UnityEngine.SceneManagement {
 		public static Scene GetActiveScene() { return active; }
 
 		public static void LoadScene(string name) {
-			foreach (GameObject g in Host.objects) {
-				g.destroyed = true;
-				g.components.ForEach(c => c.destroyed = true);
-			}
+			Host.objects.ForEach(Host.End);
 			Host.objects.Clear();
 			Host.waits.Clear();
 			Host.doomed.Clear();
