@@ -86,7 +86,7 @@ public class DrawPhysicsLine : MonoBehaviour
         //Get a distance between start position and end position
         float lineLength = Vector3.Distance(startPos, endPos);
         if (lineLength < 0.25f) {
-        	Destroy(line);
+        	Destroy(line.gameObject);
         	Destroy(col);
         }
         //Change the size of box collider

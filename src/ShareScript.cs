@@ -27,6 +27,7 @@ public class ShareScript : MonoBehaviour {
 		screenTexture.Apply();
 
 		byte[] dataToSave = screenTexture.EncodeToPNG();
+		Destroy(screenTexture);
 		// The name is a timestamp to the second, so two shares within one second write the same
 		// file.
 		string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
@@ -40,9 +41,10 @@ public class ShareScript : MonoBehaviour {
 				AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
 				intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 
-				AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-				// This file URI points at the PNG just saved.
-				AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("parse", "file://" + destination);
+				AndroidJavaClass uriClass = new AndroidJavaClass("androidx.core.content.FileProvider");
+				// A content URI from the provider in Plugins/Android lets the receiving app read the PNG.
+				AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("getUriForFile", new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity"), Application.identifier + ".share", new AndroidJavaObject("java.io.File", destination));
+				intentObject.Call<AndroidJavaObject>("addFlags", intentClass.GetStatic<int>("FLAG_GRANT_READ_URI_PERMISSION"));
 				intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 
 				intentObject.Call<AndroidJavaObject>("setType", "text/plain");

@@ -166,6 +166,8 @@ public class GameTests {
 		Assert.Equal(new byte[] { 137, 80, 78, 71, 0, 0, 1, 224, 0, 0, 3, 32 }, png.Take(4).Concat(png.Skip(16).Take(8)));
 		Assert.Single(shared.ToString().Split("share:").Skip(1));
 		Assert.Contains("EXTRA_TEXT: I just reach 1 points", shared.ToString());
+		Assert.Contains("EXTRA_STREAM: content://com.example.game.share/", shared.ToString());
+		Assert.Contains("flags: 1", shared.ToString());
 	}
 
 	[Fact]

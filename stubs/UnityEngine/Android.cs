@@ -13,7 +13,7 @@ namespace UnityEngine {
 		public Rect(float x, float y, float width, float height) { this.x = x; this.y = y; this.width = width; this.height = height; }
 	}
 
-	public class Texture2D {
+	public class Texture2D : Object {
 		int width, height;
 		byte[] pixels;
 
@@ -44,7 +44,10 @@ namespace UnityEngine {
 		protected string text;
 		Dictionary<string, object> kept = new Dictionary<string, object>();
 
-		public AndroidJavaObject(string className, params object[] args) { text = className; }
+		/// <summary>
+		/// It reads as its first argument where it has one, as a java.io.File reads as its path.
+		/// </summary>
+		public AndroidJavaObject(string className, params object[] args) { text = args.Length > 0 ? args[0].ToString() : className; }
 
 		public T Call<T>(string methodName, params object[] args) {
 			Call(methodName, args);
@@ -69,17 +72,18 @@ namespace UnityEngine {
 		public AndroidJavaClass(string className) : base(className) { }
 
 		/// <summary>
-		/// A static field: its name where a string is asked for, else an object (currentActivity).
+		/// A static field: its name where a string is asked for, 1 (FLAG_GRANT_READ_URI_PERMISSION) where an int is,
+		/// else an object (currentActivity).
 		/// </summary>
 		public T GetStatic<T>(string fieldName) {
-			return (T)(typeof(T) == typeof(string) ? fieldName : (object)new AndroidJavaObject(fieldName));
+			return (T)(typeof(T) == typeof(string) ? fieldName : typeof(T) == typeof(int) ? 1 : (object)new AndroidJavaObject(fieldName));
 		}
 
 		/// <summary>
-		/// Uri.parse: an object that stands for the string it is given.
+		/// FileProvider.getUriForFile: a content URI under the provider's authority that names the file.
 		/// </summary>
 		public T CallStatic<T>(string methodName, params object[] args) {
-			return (T)(object)new AndroidJavaObject(args[0].ToString());
+			return (T)(object)new AndroidJavaObject("content://" + args[1] + "/" + Path.GetFileName(args[2].ToString()));
 		}
 	}
 }

@@ -95,6 +95,7 @@ namespace UnityEngine {
 	public static class Application {
 		public static readonly string persistentDataPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "game-data")).FullName;
 		public static bool isEditor { get { return false; } }
+		public static readonly string identifier = "com.example.game";
 
 		/// <summary>
 		/// Quit tells this to the host, which ends the program.
