@@ -41,9 +41,11 @@ public class ShareScript : MonoBehaviour {
 				AndroidJavaObject intentObject = new AndroidJavaObject("android.content.Intent");
 				intentObject.Call<AndroidJavaObject>("setAction", intentClass.GetStatic<string>("ACTION_SEND"));
 
+				AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
+				AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 				AndroidJavaClass uriClass = new AndroidJavaClass("androidx.core.content.FileProvider");
 				// A content URI from the provider in Plugins/Android lets the receiving app read the PNG.
-				AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("getUriForFile", new AndroidJavaClass("com.unity3d.player.UnityPlayer").GetStatic<AndroidJavaObject>("currentActivity"), Application.identifier + ".share", new AndroidJavaObject("java.io.File", destination));
+				AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("getUriForFile", currentActivity, Application.identifier + ".share", new AndroidJavaObject("java.io.File", destination));
 				intentObject.Call<AndroidJavaObject>("addFlags", intentClass.GetStatic<int>("FLAG_GRANT_READ_URI_PERMISSION"));
 				intentObject.Call<AndroidJavaObject>("putExtra", intentClass.GetStatic<string>("EXTRA_STREAM"), uriObject);
 
@@ -53,8 +55,6 @@ public class ShareScript : MonoBehaviour {
 
 				intentObject.Call<AndroidJavaObject>("setType", "image/*");
 
-				AndroidJavaClass unity = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
-				AndroidJavaObject currentActivity = unity.GetStatic<AndroidJavaObject>("currentActivity");
 				currentActivity.Call("startActivity", intentObject);
 		}
 
