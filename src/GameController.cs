@@ -252,7 +252,7 @@ public class GameController : MonoBehaviour {
 	/// <summary>
 	/// ShareScript reads this for its message.
 	/// </summary>
-	public int rtnscr(){
+	public int GetScore(){
 return score;
 	}
 

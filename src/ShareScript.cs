@@ -32,7 +32,7 @@ public class ShareScript : MonoBehaviour {
 		// file.
 		string destination = Path.Combine(Application.persistentDataPath, System.DateTime.Now.ToString("yyyy-MM-dd-HHmmss") + ".png");
 		File.WriteAllBytes(destination, dataToSave);
-		mensaje = "I just reach " + gc.rtnscr() +" points in Ball Liner. Check out how far you go:"+
+		mensaje = "I just reach " + gc.GetScore() +" points in Ball Liner. Check out how far you go:"+
 		"\nhttps://play.google.com/store/apps/details?id=com.example.ballliner";
 
 		// The intent is built only on a device. In the editor the file is still written.
